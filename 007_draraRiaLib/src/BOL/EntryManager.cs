@@ -1,0 +1,26 @@
+using System.Linq;
+using draraRia.DBLayer;
+
+namespace draraRia.Lib.BOL
+{
+  internal class EntryManager
+  {
+    internal static void DeleteEntry(draraRiaEntities context, Entries entry)
+    {
+      entry.Categories.Load();
+      foreach (var category in entry.Categories.ToArray())
+        entry.Categories.Remove(category);
+
+      entry.Attachments.Load();
+      foreach (var attachment in entry.Attachments.ToArray())
+      {
+        entry.Attachments.Remove(attachment);
+        attachment.Entries.Load();
+        if (!attachment.Entries.Any())
+          context.DeleteObject(attachment);
+      }
+
+      context.DeleteObject(entry);
+    }
+  }
+}

@@ -1,0 +1,25 @@
+using System.Reflection;
+using System.Windows;
+using System.Windows.Controls;
+using albeRex.Styles;
+using ralbeVia.Translation;
+using draraRia.Lib.Business;
+using draraRia.Lib.Container;
+
+namespace draraRia.Lib.GUI.Views.Category
+{
+	public partial class CreateCategoryView : UserControl
+	{
+		public CreateCategoryView()
+		{
+			InitializeComponent();
+            TranslationHelper.Instance().TranslateControl( MethodBase.GetCurrentMethod(), _layoutRoot );
+			Loaded += CreateCategoryView_Loaded;
+		}
+
+		private void CreateCategoryView_Loaded( object sender, RoutedEventArgs e )
+		{
+			_txtName.Focus();
+		}
+	}
+}

@@ -1,0 +1,43 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using draraRia.Lib.Properties;
+using ralbeVia.Translation;
+using System.Reflection;
+
+namespace draraRia.Lib.GUI.Views
+{
+    public partial class MainView : UserControl
+    {
+        public MainView()
+        {
+            // Required to initialize variables
+            InitializeComponent();
+            ralbeVia.Translation.TranslationHelper.Instance().TranslateControl(MethodBase.GetCurrentMethod(), _layoutRoot);
+            if (Settings.Default.MainViewTreeRegionWidth > 30)
+                _treeColumn.Width = new GridLength(Settings.Default.MainViewTreeRegionWidth);
+        }
+
+        private void _treeRegion_SizeChanged(object sender, SizeChangedEventArgs e)
+        {
+            if (_treeColumn.ActualWidth > 30)
+            {
+                Settings.Default.MainViewTreeRegionWidth = _treeColumn.ActualWidth;
+                Settings.Default.Save();
+            }
+        }
+
+        private void Border_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            Border border = sender as Border;
+            if (border != null)
+            {
+                if (border.Visibility == Visibility.Visible)
+                    BusyControl.Spin = true;
+                else
+                    BusyControl.Spin = false;
+            }
+        }
+    }
+}
