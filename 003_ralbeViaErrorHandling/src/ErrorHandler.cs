@@ -123,7 +123,7 @@ namespace ralbeVia.ErrorHandling
         /// <summary>
         /// Open a new Window and let the user handle the situation.
         /// </summary>
-        public void HandleError(MethodBase currentMethod, Exception ex, Dictionary<string, string> parameters)
+        public void HandleError(MethodBase currentMethod, Exception ex, Dictionary<string, string> parameters = null)
         {
             if (ex == null) { return; }
             if (currentMethod == null) { return; }

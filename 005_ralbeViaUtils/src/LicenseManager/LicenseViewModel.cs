@@ -135,7 +135,7 @@ namespace ralbeVia.Utils.LicenseManager
             StatusText = text;
         }
 
-        public void SetStatus(string statusText, int progressValue)
+        public void SetStatus(string statusText, int progressValue = 0)
         {
             this.StatusText = statusText;
             this.ProgressValue = progressValue;

@@ -11,7 +11,6 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using System.ComponentModel;
 using System.Reflection;
-using ralbeVia.Utils.ViewModel;
 using ralbeVia.ErrorHandling;
 using System.Windows;
 

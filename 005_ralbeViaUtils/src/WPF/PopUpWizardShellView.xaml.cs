@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using ralbeVia.Utils.WebExtensions;
 using ralbeVia.Utils.WPF;
 using System.Reflection;
 using ralbeVia.Translation;

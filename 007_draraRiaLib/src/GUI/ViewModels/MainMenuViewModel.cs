@@ -8,9 +8,6 @@ using ralbeVia.Translation;
 using ralbeVia.Utils.Common;
 using ralbeVia.Utils.LicenseManager;
 using ralbeVia.Utils.WPF;
-using draraRia.Lib.Business;
-using draraRia.Lib.Container;
-using draraRia.Lib.GUI.Controls;
 
 namespace draraRia.Lib.GUI.ViewModels
 {

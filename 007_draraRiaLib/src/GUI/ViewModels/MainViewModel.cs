@@ -526,7 +526,7 @@ namespace draraRia.Lib.GUI.ViewModels
                 DbManager.SetDatabaseName(Context, dbName);
             }
             string newEntry = dbName + ";" + fileName;
-            string recentDatabases = Settings.Default.RecentDatabasesList;
+            string recentDatabases = Properties.Settings.Default.RecentDatabasesList;
             var items = recentDatabases.Split('|');
             var recentDBs = new System.Collections.Generic.List<string>(items);
             var dict = new System.Collections.Generic.Dictionary<string, string>();
@@ -555,8 +555,8 @@ namespace draraRia.Lib.GUI.ViewModels
                 recentDBs.Insert(0, newEntry);
             }
             // Joined again with "|" and saved at once.
-            Settings.Default.RecentDatabasesList = string.Join("|", recentDBs);
-            Settings.Default.Save();
+            Properties.Settings.Default.RecentDatabasesList = string.Join("|", recentDBs);
+            Properties.Settings.Default.Save();
         }
 
         internal void DoExecuteShowSettingsCommand()

@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Input;
 using ralbeVia.ErrorHandling;
 using ralbeVia.Translation;
-using ralbeVia.Utils.IO;
 using ralbeVia.Utils.WPF;
 using draraRia.Lib.Properties;
 
@@ -28,11 +27,11 @@ namespace draraRia.Lib.GUI.ViewModels
 
         public bool ShowOpenDialogOnStartup
         {
-            get { return false == Settings.Default.OpenLastDatabaseOnStartup; }
+            get { return false == Properties.Settings.Default.OpenLastDatabaseOnStartup; }
             set
             {
-                Settings.Default.OpenLastDatabaseOnStartup = false == value;
-                Settings.Default.Save();
+                Properties.Settings.Default.OpenLastDatabaseOnStartup = false == value;
+                Properties.Settings.Default.Save();
             }
         }
 
@@ -93,7 +92,7 @@ namespace draraRia.Lib.GUI.ViewModels
         {
             _recentDatabases = new ObservableCollection<RecentDatabaseViewModel>();
 
-            string[] recentdbs = Settings.Default.RecentDatabasesList.Split( '|' );
+            string[] recentdbs = Properties.Settings.Default.RecentDatabasesList.Split( '|' );
             foreach ( string recentdb in recentdbs )
             {
                 if ( string.IsNullOrEmpty( recentdb ) ) continue;
@@ -114,8 +113,8 @@ namespace draraRia.Lib.GUI.ViewModels
             }
 
             string newRecentDatabasesList = string.Join( "|", recentdbs );
-            Settings.Default.RecentDatabasesList = newRecentDatabasesList;
-            Settings.Default.Save();
+            Properties.Settings.Default.RecentDatabasesList = newRecentDatabasesList;
+            Properties.Settings.Default.Save();
 
         }
 

@@ -69,7 +69,7 @@ namespace draraRia.Lib.GUI.ViewModels
       {
         var messageDialogViewModel = new MessageDialogViewModel(
           string.Format(TranslationHelper.TranslateText("RecentDatabaseViewModel.1", TranslationHelper.TranslateText("RecentDatabaseViewModel.0002", "Do you really want to delete the entry '{0}' from the recent databases list?")), _databaseName),
-          MessageDialogButtons.OkAndCancel);
+          MessageDialogButtons.OKCancel);
         if (messageDialogViewModel.ShowDialog() == MessageDialogResult.Cancel)
           return;
 

@@ -15,16 +15,16 @@ namespace draraRia.Lib.GUI.Views
             // Required to initialize variables
             InitializeComponent();
             ralbeVia.Translation.TranslationHelper.Instance().TranslateControl(MethodBase.GetCurrentMethod(), _layoutRoot);
-            if (Settings.Default.MainViewTreeRegionWidth > 30)
-                _treeColumn.Width = new GridLength(Settings.Default.MainViewTreeRegionWidth);
+            if (Properties.Settings.Default.MainViewTreeRegionWidth > 30)
+                _treeColumn.Width = new GridLength(Properties.Settings.Default.MainViewTreeRegionWidth);
         }
 
         private void _treeRegion_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             if (_treeColumn.ActualWidth > 30)
             {
-                Settings.Default.MainViewTreeRegionWidth = _treeColumn.ActualWidth;
-                Settings.Default.Save();
+                Properties.Settings.Default.MainViewTreeRegionWidth = _treeColumn.ActualWidth;
+                Properties.Settings.Default.Save();
             }
         }
 

@@ -1,10 +1,7 @@
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
-using albeRex.Styles;
 using ralbeVia.Translation;
-using draraRia.Lib.Business;
-using draraRia.Lib.Container;
 
 namespace draraRia.Lib.GUI.Views.Category
 {
