@@ -13,14 +13,17 @@ namespace draraRia.Lib.BOL
 
       entry.Attachments.Load();
       foreach (var attachment in entry.Attachments.ToArray())
-      {
-        entry.Attachments.Remove(attachment);
-        attachment.Entries.Load();
-        if (!attachment.Entries.Any())
-          context.DeleteObject(attachment);
-      }
+        RemoveAttachment(context, entry, attachment);
 
       context.DeleteObject(entry);
+    }
+
+    internal static void RemoveAttachment(draraRiaEntities context, Entries entry, Attachments attachment)
+    {
+      entry.Attachments.Remove(attachment);
+      attachment.Entries.Load();
+      if (!attachment.Entries.Any())
+        context.DeleteObject(attachment);
     }
   }
 }

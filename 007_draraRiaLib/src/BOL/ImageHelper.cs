@@ -74,7 +74,7 @@ namespace draraRia.Lib.BOL
 
         }
 
-        internal BitmapSource CreateBitmap(IntPtr handle)
+        internal static BitmapSource CreateBitmap(IntPtr handle)
         {
             // Builds a BitmapSource of the whole bitmap from the handle, with no palette and no
             // size change.

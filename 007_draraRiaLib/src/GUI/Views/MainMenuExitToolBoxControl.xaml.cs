@@ -1,4 +1,6 @@
+using System.Reflection;
 using System.Windows.Controls;
+using ralbeVia.Translation;
 
 namespace draraRia.Lib.GUI.Views {
     /// <summary>
@@ -7,6 +9,7 @@ namespace draraRia.Lib.GUI.Views {
     public partial class MainMenuExitToolBoxControl : UserControl {
         public MainMenuExitToolBoxControl() {
             InitializeComponent();
+            TranslationHelper.Instance().TranslateControl(MethodBase.GetCurrentMethod(), _layoutRoot);
         }
     }
 }

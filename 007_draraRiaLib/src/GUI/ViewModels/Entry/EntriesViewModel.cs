@@ -261,11 +261,11 @@ namespace draraRia.Lib.GUI.ViewModels.Entry
 
             var entryViewModel = new EntryViewModel(this, entry, selectedCategory);
             var editEntryShellView = new EditEntryShellView(entryViewModel);
-            editEntryShellView.Unloaded += EditWindowUnloaded;
+            editEntryShellView.Closed += EditWindowClosed;
             editEntryShellView.Show();
         }
 
-        private void EditWindowUnloaded(object sender, RoutedEventArgs e)
+        private void EditWindowClosed(object sender, EventArgs e)
         {
             EditEntryShellView w = sender as EditEntryShellView;
             if (w != null)
