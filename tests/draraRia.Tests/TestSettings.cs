@@ -1,5 +1,9 @@
 using System;
 using System.Configuration;
+using Xunit;
+
+// the parts share one user.config, which parallel tests would save and reload at the same time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace draraRia.Tests
 {
