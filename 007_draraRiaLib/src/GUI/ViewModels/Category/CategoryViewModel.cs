@@ -108,6 +108,18 @@ namespace draraRia.Lib.GUI.ViewModels.Category
             }
         }
 
+        /// <summary>
+        /// Selects this category and expands its parents, so that the tree shows it.
+        /// </summary>
+        internal void Select()
+        {
+            for (var parent = _parent as CategoryViewModel; parent != null; parent = parent._parent as CategoryViewModel)
+            {
+                parent.IsExpanded = true;
+            }
+            IsSelected = true;
+        }
+
         public void AddItem(CategoryViewModel item)
         {
             _subCategories.Add(item);

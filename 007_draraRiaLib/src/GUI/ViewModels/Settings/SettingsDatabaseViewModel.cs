@@ -4,7 +4,9 @@
  * its new password.
  */
 using System;
+using System.Linq;
 using System.Reflection;
+using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using ralbeVia.ErrorHandling;
@@ -12,6 +14,7 @@ using ralbeVia.Translation;
 using ralbeVia.Utils.WPF;
 using draraRia.DBLayer.BOL;
 using draraRia.Lib.BOL;
+using draraRia.Lib.GUI.ViewModels.Category;
 
 namespace draraRia.Lib.GUI.ViewModels.Settings
 {
@@ -35,7 +38,10 @@ namespace draraRia.Lib.GUI.ViewModels.Settings
             {
                 try
                 {
-                    DbManager.SetDatabaseName(_mainViewModel.Context, value);
+                    // Stored as typed: DbManager.SetDatabaseName keeps only the file name of a path.
+                    DbManager.InitDatabaseInfo(_mainViewModel.Context);
+                    _mainViewModel.Context.DBInfo.First().DBName = value;
+                    _mainViewModel.Context.SaveChanges();
                     _mainViewModel.SetRecentDatabasesList(ContextFactory.CurrentDBFileName);
                     InvokePropertyChanged("DatabaseName");
                 }
@@ -124,7 +130,8 @@ namespace draraRia.Lib.GUI.ViewModels.Settings
 
         /// <summary>
         /// Closes the open entry windows, sets the new password on the open file and creates a new
-        /// context with it.
+        /// context with it. The listed entries belong to the old context, so the list is built again
+        /// on the new one when the main view is back.
         /// </summary>
         private bool ChangePassword(string newPassword)
         {
@@ -138,7 +145,12 @@ namespace draraRia.Lib.GUI.ViewModels.Settings
                     return false;
 
                 ContextFactory.CurrentDBPassword = newPassword;
+                CategoryViewModel selected = _mainViewModel.CategoriesViewModel.GetSelectedCategory();
                 _mainViewModel.InitContext();
+                if (selected != null)
+                    _mainViewModel.CategoriesViewModel.GetCategory(selected.Category.UID).Select();
+                _mainViewModel.View.Loaded -= MainView_Loaded;
+                _mainViewModel.View.Loaded += MainView_Loaded;
                 Password = string.Empty;
                 PasswordRepeat = string.Empty;
                 return true;
@@ -147,6 +159,16 @@ namespace draraRia.Lib.GUI.ViewModels.Settings
             {
                 _parent.HideBusy();
             }
+        }
+
+        /// <summary>
+        /// The main view's regions are registered again when it is loaded; then the entries list is
+        /// built on the new context.
+        /// </summary>
+        private void MainView_Loaded(object sender, RoutedEventArgs e)
+        {
+            _mainViewModel.View.Loaded -= MainView_Loaded;
+            _mainViewModel.ShowEntries(_mainViewModel.Context, _mainViewModel.CategoriesViewModel.GetSelectedCategory());
         }
     }
 }
