@@ -37,6 +37,8 @@ namespace draraRia.Lib.GUI.Views
                     BusyControl.Spin = true;
                 else
                     BusyControl.Spin = false;
+                // The overlay stops the mouse only; disabled, the regions beneath it take no keyboard focus.
+                _menuRegion.IsEnabled = _treeRegion.IsEnabled = _itemsRegion.IsEnabled = (border.Visibility != Visibility.Visible);
             }
         }
     }

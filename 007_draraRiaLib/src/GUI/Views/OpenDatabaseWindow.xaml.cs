@@ -21,6 +21,8 @@ namespace draraRia.Lib.GUI.Views
         {
             InitializeComponent();
             TranslationHelper.Instance().TranslateControl(MethodBase.GetCurrentMethod(), _layoutRoot);
+            // The topmost splash would cover this window.
+            BootStrapper.HideSplash();
             _viewModel = viewModel;
             DataContext = _viewModel;
             _viewModel.DoCloseWindow += ViewModel_DoCloseWindow;

@@ -227,6 +227,7 @@ namespace draraRia.Lib.GUI.ViewModels.Category
                 if (new PopUpDialogShellView(moveCategoryViewModel, view, 600, 500).ShowDialog() == true)
                 {
                     LoadCategories();
+                    GetCategory(selected.Category.UID).Select();
                 }
             }
             catch (Exception ex)

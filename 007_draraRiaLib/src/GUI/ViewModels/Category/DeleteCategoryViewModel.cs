@@ -96,9 +96,13 @@ namespace draraRia.Lib.GUI.ViewModels.Category
         {
             get
             {
-                Categories category = _selectedViewModelInParent.Category;
-                category.Entries.Load();
-                if (category.Entries.Any())
+                /* the entries of the sub-categories are deleted or moved with this one */
+                CategoryViewModel categoryWithEntries = _selectedViewModelInParent.Find(item =>
+                {
+                    item.Category.Entries.Load();
+                    return item.Category.Entries.Any();
+                });
+                if (categoryWithEntries != null)
                     return Visibility.Visible;
 
                 return Visibility.Collapsed;

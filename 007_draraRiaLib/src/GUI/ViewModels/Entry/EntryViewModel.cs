@@ -38,6 +38,7 @@ namespace draraRia.Lib.GUI.ViewModels.Entry
         private string _plainText;
         private bool _hasChanges;
         private bool _isSelected;
+        private Visibility _visibility = Visibility.Visible;
         private ObservableCollection<object> _attachments;
         private readonly List<Attachments> _addedAttachments = new List<Attachments>();
         private readonly List<Attachments> _deletedAttachments = new List<Attachments>();
@@ -66,7 +67,18 @@ namespace draraRia.Lib.GUI.ViewModels.Entry
             get { return _entry; }
         }
 
-        public Visibility Visibility { get; set; } = Visibility.Visible;
+        public Visibility Visibility
+        {
+            get { return _visibility; }
+            set
+            {
+                if (_visibility != value)
+                {
+                    _visibility = value;
+                    InvokePropertyChanged("Visibility");
+                }
+            }
+        }
 
         public bool IsSelected
         {

@@ -1,6 +1,6 @@
 /*
- * Settings of the update check interval and of the language of the program; the language is kept in
- * the user settings, where the start of the program reads it again.
+ * Settings of the days to wait before asking again about an update and of the language of the
+ * program; the language is kept in the user settings, where the start of the program reads it again.
  */
 using System.Collections.Generic;
 using System.Windows.Controls;
