@@ -35,15 +35,22 @@ namespace albeRex.Logging
         {
           foreach (var file in Directory.GetFiles(Path.GetDirectoryName(_logFileName), "Log_*.log"))
           {
-            var fileName = Path.GetFileName(file);
-            var year     = Convert.ToInt32(fileName.Substring(4, 4));
-            var month    = Convert.ToInt32(fileName.Substring(9, 2));
-            var day      = Convert.ToInt32(fileName.Substring(12, 2));
-
-            var dtFile = new DateTime(year, month, day);
-            if (dtFile < DateTime.Now.AddDays(-Properties.Settings.Default.DaysToKeepLogFiles))
+            try
             {
-              File.Delete(file);
+              var fileName = Path.GetFileName(file);
+              var year     = Convert.ToInt32(fileName.Substring(4, 4));
+              var month    = Convert.ToInt32(fileName.Substring(9, 2));
+              var day      = Convert.ToInt32(fileName.Substring(12, 2));
+
+              var dtFile = new DateTime(year, month, day);
+              if (dtFile < DateTime.Now.AddDays(-Properties.Settings.Default.DaysToKeepLogFiles))
+              {
+                File.Delete(file);
+              }
+            }
+            catch
+            {
+              ; // a name without a valid date: skip it, the other files are still checked
             }
           }
         }

@@ -17,6 +17,7 @@ using ralbeVia.ILogging;
 using albeRex.Logging;
 using System.Threading;
 using System.ComponentModel;
+using System.Runtime.ExceptionServices;
 
 namespace ralbeVia.ErrorHandling
 {
@@ -133,7 +134,8 @@ namespace ralbeVia.ErrorHandling
             
             // This throw sits outside the try below, so the exception reaches the caller.
             // HandleErrorInWorkerThread relies on that to store it as the worker's result.
-            if (!IsMainThread) { throw ex; }
+            // It keeps the stack trace of the original throw for the later report and log.
+            if (!IsMainThread) { ExceptionDispatchInfo.Capture(ex).Throw(); }
 
 
 
@@ -208,12 +210,13 @@ namespace ralbeVia.ErrorHandling
         public void HandleErrorThrownInWorkerThread(MethodBase currentMethod, RunWorkerCompletedEventArgs e)
         {
             // Cancelled runs, and results that are not exceptions, such as normal return values,
-            // are ignored.
+            // are ignored. An exception that DoWork let escape is carried as the error, and
+            // reading Result would throw it.
             if (e.Cancelled) return;
-            if (!(e.Result is Exception)) return;
+            if (e.Error == null && !(e.Result is Exception)) return;
 
             //take exception
-            Exception ex = (Exception)e.Result;
+            Exception ex = e.Error ?? (Exception)e.Result;
 
             //Handle exception
             this.HandleError(currentMethod, ex, null);

@@ -140,6 +140,7 @@ namespace ralbeVia.Translation
                                 LogWrongToken("### ERROR OCCURED loading Transfile: Last Line read: " + currentLine + "Error: " + e.Message, name);
                             }
                         }
+                        reader.Dispose();
                     }
                 }
             }
@@ -260,15 +261,22 @@ namespace ralbeVia.Translation
             lock (_lockObjLogError)
             {
                 var path = @"c:\temp\" + fileName;
-                if (File.Exists(path))
+                try
                 {
-                    var txt = File.ReadAllText(path);
-                    if (!txt.Contains(token + Environment.NewLine))
+                    if (File.Exists(path))
+                    {
+                        var txt = File.ReadAllText(path);
+                        if (!txt.Contains(token + Environment.NewLine))
+                            File.AppendAllText(path, token + Environment.NewLine);
+                    }
+                    else
+                    {
                         File.AppendAllText(path, token + Environment.NewLine);
+                    }
                 }
-                else
+                catch (IOException)
                 {
-                    File.AppendAllText(path, token + Environment.NewLine);
+                    // a machine without the folder gets no log; loading the translations goes on
                 }
             }
         }

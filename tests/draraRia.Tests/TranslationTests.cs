@@ -18,7 +18,8 @@ namespace draraRia.Tests
             var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(folder);
             var resource = Path.Combine(folder, "Translation.de-test.txt");
-            File.WriteAllText(resource, "/ translations for the tests\nTranslationTests.Caption=Beschriftung\nGreeting=Hallo\\nWelt\n");
+            // the line without '=' is logged to c:\temp, which a machine may lack: loading goes on
+            File.WriteAllText(resource, "/ translations for the tests\nTranslationTests.Caption=Beschriftung\na line without an equals sign\nGreeting=Hallo\\nWelt\n");
             var parameters = new CompilerParameters { OutputAssembly = Path.Combine(folder, "Translations.dll") };
             parameters.EmbeddedResources.Add(resource);
             var result = new CSharpCodeProvider().CompileAssemblyFromSource(parameters, "class Translations { }");

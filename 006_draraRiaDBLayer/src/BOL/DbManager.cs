@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.Common;
 using System.Data.EntityClient;
 using System.Data.SqlServerCe;
 using System.IO;
@@ -27,9 +28,11 @@ namespace draraRia.DBLayer.BOL
             try
             {
                 string connStr = BuildConnectionString(fileName, password);
-                var modelContext = new draraRiaEntities(connStr);
-                InitDatabaseInfo(modelContext);
-                GetDatabaseName(modelContext);
+                using (var modelContext = new draraRiaEntities(connStr))
+                {
+                    InitDatabaseInfo(modelContext);
+                    GetDatabaseName(modelContext);
+                }
                 result.success = true;
                 return result;
             }
@@ -71,11 +74,12 @@ namespace draraRia.DBLayer.BOL
         {
             try
             {
-                string connectionString = String.Format(@"Data Source={0}; Password={1}", fileName, oldPassword);
-                SqlCeEngine engine = new SqlCeEngine(connectionString);
-                
-                engine.Compact(null);
-                engine.Compact(String.Format("Data Source=; Password ={0};", newPassword));
+                string connectionString = BuildProviderConnectionString(fileName, oldPassword);
+                using (SqlCeEngine engine = new SqlCeEngine(connectionString))
+                {
+                    engine.Compact(null);
+                    engine.Compact(BuildProviderConnectionString(string.Empty, newPassword));
+                }
                 return true;
             }
             catch (Exception ex)
@@ -110,9 +114,18 @@ namespace draraRia.DBLayer.BOL
         {
             var connectionString = new EntityConnectionStringBuilder();
             connectionString.Provider = "System.Data.SqlServerCe.3.5";
-            connectionString.ProviderConnectionString = String.Format(@"Data Source={0}; Password={1}", fileName, password);
+            connectionString.ProviderConnectionString = BuildProviderConnectionString(fileName, password);
             connectionString.Metadata = @"res://*/draraRiaDataModel.csdl|res://*/draraRiaDataModel.ssdl|res://*/draraRiaDataModel.msl";
             return connectionString.ConnectionString;
+        }
+
+        // the builder quotes a name or password that holds ';', '=' or quotes; a null password is left out
+        private static string BuildProviderConnectionString(string fileName, string password)
+        {
+            var builder = new DbConnectionStringBuilder();
+            builder["Data Source"] = fileName;
+            builder["Password"] = password;
+            return builder.ConnectionString;
         }
 
         public static void CreateDatabase(string fileName)
@@ -121,7 +134,7 @@ namespace draraRia.DBLayer.BOL
             {
                 fileName += ".draraRia";
             }
-            string connectionString = String.Format(@"Data Source={0}", fileName);
+            string connectionString = BuildProviderConnectionString(fileName, null);
             using (SqlCeConnection con = new SqlCeConnection(connectionString))
             {
                 if (File.Exists(con.Database))
@@ -129,7 +142,7 @@ namespace draraRia.DBLayer.BOL
                     File.Delete(con.Database);
                 }
                 var path = Path.GetDirectoryName(fileName);
-                if (!Directory.Exists(path))
+                if (!string.IsNullOrEmpty(path) && !Directory.Exists(path))
                 {
                     Directory.CreateDirectory(path);
                 }
