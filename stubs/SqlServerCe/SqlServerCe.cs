@@ -33,7 +33,7 @@ namespace System.Data.SqlServerCe
             {
                 throw new SqlCeException("File already exists. Try using a different database name.", 25114);
             }
-            using (var db = new SqliteConnection("Data Source=" + con.Database))
+            using (var db = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = con.Database }.ToString()))
             {
                 db.Open();
                 SqlCeCommand.Run(db, "CREATE TABLE [__SqlCePassword] ([Password] ntext NOT NULL)");
@@ -53,7 +53,7 @@ namespace System.Data.SqlServerCe
             {
                 File.Copy(source.Database, file);
             }
-            using (var db = new SqliteConnection("Data Source=" + file))
+            using (var db = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = file }.ToString()))
             {
                 db.Open();
                 SqlCeCommand.Run(db, "UPDATE [__SqlCePassword] SET [Password] = @p0", target.Password);
@@ -81,7 +81,7 @@ namespace System.Data.SqlServerCe
 
         public void Open()
         {
-            Db = new SqliteConnection("Data Source=" + Database + ";FailIfMissing=True");
+            Db = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = Database, FailIfMissing = true }.ToString());
             Db.Open();
             if ((string)SqlCeCommand.Scalar(Db, "SELECT [Password] FROM [__SqlCePassword]") != Password)
             {
@@ -105,18 +105,11 @@ namespace System.Data.SqlServerCe
             Close();
         }
 
-        // keys are case-insensitive, spaces around '=' are allowed
+        // keys are case-insensitive, spaces around '=' are allowed, values may be quoted; an empty value counts as none
         private static string Value(string connectionString, string key)
         {
-            foreach (var part in connectionString.Split(';'))
-            {
-                int i = part.IndexOf('=');
-                if (i > 0 && string.Equals(part.Substring(0, i).Trim(), key, StringComparison.OrdinalIgnoreCase))
-                {
-                    return part.Substring(i + 1).Trim();
-                }
-            }
-            return null;
+            object value;
+            return new Common.DbConnectionStringBuilder { ConnectionString = connectionString }.TryGetValue(key, out value) ? (string)value : null;
         }
     }
 
