@@ -56,9 +56,11 @@ namespace draraRia.Lib.BOL
             System.Data.EntityClient.EntityConnectionStringBuilder ecb
                 = new System.Data.EntityClient.EntityConnectionStringBuilder();
             ecb.Provider = "System.Data.SqlServerCe.3.5";
-            ecb.ProviderConnectionString = string.Format("Data Source={0}; Password={1}"
-                , CurrentDBFileName
-                , CurrentDBPassword);
+            System.Data.Common.DbConnectionStringBuilder pcb
+                = new System.Data.Common.DbConnectionStringBuilder();
+            pcb["Data Source"] = CurrentDBFileName;
+            pcb["Password"] = CurrentDBPassword;
+            ecb.ProviderConnectionString = pcb.ConnectionString;
             ecb.Metadata = "res://*/draraRiaDataModel.csdl|res://*/draraRiaDataModel.ssdl|res://*/draraRiaDataModel.msl";
 
             return ecb.ConnectionString;

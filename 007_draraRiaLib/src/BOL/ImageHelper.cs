@@ -23,7 +23,7 @@ namespace draraRia.Lib.BOL
         {
             try
             {
-                System.Drawing.Image image = System.Drawing.Image.FromFile(fileName);
+                using (System.Drawing.Image image = System.Drawing.Image.FromFile(fileName))
                 using (var memoryStream = new System.IO.MemoryStream())
                 {
                     image.Save(memoryStream, System.Drawing.Imaging.ImageFormat.Png);
@@ -51,8 +51,8 @@ namespace draraRia.Lib.BOL
         }
 
         /// <summary>
-        /// The name changes only when fileName is given, and the MIME type is built from the
-        /// extension in lower case. The thumbnail is scaled to exactly 100×100 whatever the
+        /// The name changes only when fileName is given, and the MIME type names PNG, the format
+        /// the content was encoded in. The thumbnail is scaled to exactly 100×100 whatever the
         /// source's aspect ratio.
         /// </summary>
         internal static void SetImage(Attachments image, string fileName, byte[] fileContent)
@@ -62,12 +62,13 @@ namespace draraRia.Lib.BOL
                 image.Name = Path.GetFileName(fileName);
             }
             image.Content = fileContent;
-            image.MimeType = string.Format("image/{0}", Path.GetExtension(fileName).ToLower());
+            image.MimeType = "image/png";
             using (var thumbStream = new MemoryStream())
+            using (var imageStream = new MemoryStream(fileContent))
+            using (var grabbedImage = System.Drawing.Image.FromStream(imageStream))
+            using (var thumbImage = grabbedImage.GetThumbnailImage(100, 100, null, IntPtr.Zero))
             {
-                var imageStream = new MemoryStream(fileContent);
-                var grabbedImage = System.Drawing.Image.FromStream(imageStream);
-                grabbedImage.GetThumbnailImage(100, 100, null, IntPtr.Zero).Save(thumbStream, System.Drawing.Imaging.ImageFormat.Png);
+                thumbImage.Save(thumbStream, System.Drawing.Imaging.ImageFormat.Png);
                 image.Thumb = thumbStream.ToArray();
                 image.ThumbMimeType = "image/png";
             }
@@ -92,8 +93,8 @@ namespace draraRia.Lib.BOL
             // image that System.Drawing can save; returns null when no image is present.
             if (!System.Windows.Clipboard.ContainsImage()) return null;
             using (var memoryStream = new System.IO.MemoryStream())
+            using (System.Drawing.Image image = System.Windows.Forms.Clipboard.GetImage())
             {
-                System.Drawing.Image image = System.Windows.Forms.Clipboard.GetImage();
                 image.Save(memoryStream, System.Drawing.Imaging.ImageFormat.Png);
                 return memoryStream.ToArray();
             }

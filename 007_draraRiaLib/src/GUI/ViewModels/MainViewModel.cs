@@ -83,9 +83,10 @@ namespace draraRia.Lib.GUI.ViewModels
         }
 
         /// <summary>
-        /// Creates the file first, then verifies it through CheckDB. If the check fails it sets
-        /// e.Cancel, so the completion handler can tell that case apart. Only a file that passes
-        /// the check becomes the factory's current file and gets a context.
+        /// Creates the file first, then verifies it through CheckDB, on the UI thread as CheckDB
+        /// shows dialogs. If the check fails it sets e.Cancel, so the completion handler can tell
+        /// that case apart. Only a file that passes the check becomes the factory's current file
+        /// and gets a context.
         /// </summary>
         private void DoExecuteCreateNewDBWorker(object sender, DoWorkEventArgs e)
         {
@@ -95,7 +96,7 @@ namespace draraRia.Lib.GUI.ViewModels
                 string fileName = e.Argument.ToString();
 
                 DbManager.CreateDatabase(fileName);
-                if (!this.CheckDB(fileName))
+                if (!Application.Current.Dispatcher.Invoke(() => this.CheckDB(fileName)))
                 {
                     e.Cancel = true;
                     return;
@@ -419,7 +420,7 @@ namespace draraRia.Lib.GUI.ViewModels
                 {
                     // Only the message of the most recent failure is kept for the error dialog.
                     errMsg = dbResult.ErrMsg;
-                    if (!dbResult.wrongPassword)
+                    if (!dbResult.wrongPassword || i == 3)
                     {
                         break;
                     }

@@ -67,7 +67,10 @@ namespace draraRia.Lib.GUI.ViewModels.Entry
             _searchForAllEntries = searchForAllEntries;
             _searchForMoreThan100Entries = searchForMoreThan100Entries;
 
-            _entries = new ObservableCollection<EntryViewModel>();
+            lock (_lockEntriesCollection)
+            {
+                _entries = new ObservableCollection<EntryViewModel>();
+            }
 
             BackgroundWorker worker = new BackgroundWorker();
             BackgroundWorkersObserver.Instance.RegisterWorker(worker);
@@ -473,14 +476,24 @@ namespace draraRia.Lib.GUI.ViewModels.Entry
 
         private void ShowBusyTimerElapsed(object sender, ElapsedEventArgs e)
         {
-            _showBusyTimer.Stop();
-            WorkingVisibility = Visibility.Visible;
+            lock (_showBusyTimer)
+            {
+                if (!_showBusyTimer.Enabled)
+                {
+                    return;
+                }
+                _showBusyTimer.Stop();
+                WorkingVisibility = Visibility.Visible;
+            }
         }
 
         internal void HideBusy()
         {
-            _showBusyTimer.Stop();
-            WorkingVisibility = Visibility.Collapsed;
+            lock (_showBusyTimer)
+            {
+                _showBusyTimer.Stop();
+                WorkingVisibility = Visibility.Collapsed;
+            }
         }
 
         public void InitContext()

@@ -154,7 +154,7 @@ namespace draraRia.Lib.GUI.ViewModels.Entry
         }
 
         /// <summary>
-        /// An attachment's MimeType tells its kind: "image/.ext" an image (as ImageHelper sets it),
+        /// An attachment's MimeType tells its kind: "image/..." an image (ImageHelper sets "image/png"),
         /// "file/.ext" a file, none a link.
         /// </summary>
         private object CreateAttachmentViewModel(Attachments attachment)

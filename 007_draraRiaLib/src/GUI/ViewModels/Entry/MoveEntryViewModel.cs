@@ -71,9 +71,9 @@ namespace draraRia.Lib.GUI.ViewModels.Entry
         private bool OkIsEnabled()
         {
             var selectedCategory = _categoriesViewModel.GetSelectedCategory();
-            if (_currentParent != null && selectedCategory != null)
+            if (selectedCategory != null)
             {
-                if (!selectedCategory.Category.UID.Equals(_currentParent.Category.UID))
+                if (_currentParent == null || !selectedCategory.Category.UID.Equals(_currentParent.Category.UID))
                 {
                     return true;
                 }

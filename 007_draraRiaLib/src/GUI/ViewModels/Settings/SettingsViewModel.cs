@@ -1,5 +1,5 @@
 using System;
-using System.Drawing;
+using System.Windows.Media;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
@@ -8,7 +8,7 @@ using ralbeVia.ErrorHandling;
 using ralbeVia.Utils.WPF;
 using draraRia.Lib.GUI.Views;
 using draraRia.Lib.GUI.Views.Settings;
-using Brush = System.Drawing.Brush;
+using Brush = System.Windows.Media.Brush;
 using Timer = System.Timers.Timer;
 
 namespace draraRia.Lib.GUI.ViewModels.Settings
@@ -38,9 +38,9 @@ namespace draraRia.Lib.GUI.ViewModels.Settings
       get
       {
         if (_activeViewModel.GetType() == typeof (SettingsUpdateViewModel))
-          return new SolidBrush(Color.FromArgb(100, 255, 125, 0));
+          return new SolidColorBrush(Color.FromArgb(100, 255, 125, 0));
 
-        return new SolidBrush(Color.Transparent);
+        return Brushes.Transparent;
       }
     }
 
@@ -160,14 +160,22 @@ namespace draraRia.Lib.GUI.ViewModels.Settings
 
     private void ShowBusyTimerElapsed(object sender, System.Timers.ElapsedEventArgs e)
     {
-      _showBusyTimer.Stop();
-      WorkingVisibility = Visibility.Visible;
+      lock (_showBusyTimer)
+      {
+        if (!_showBusyTimer.Enabled)
+          return;
+        _showBusyTimer.Stop();
+        WorkingVisibility = Visibility.Visible;
+      }
     }
 
     internal void HideBusy()
     {
-      _showBusyTimer.Stop();
-      WorkingVisibility = Visibility.Collapsed;
+      lock (_showBusyTimer)
+      {
+        _showBusyTimer.Stop();
+        WorkingVisibility = Visibility.Collapsed;
+      }
     }
 
     #endregion
