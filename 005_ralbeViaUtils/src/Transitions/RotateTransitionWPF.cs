@@ -28,6 +28,14 @@ namespace ralbeVia.Utils.Transitions
 
         public void NavigateTo(Grid parentGrid, UserControl navigateToControl, double durationInSec, Direction direction)
         {
+            //Grid Not Laid Out Yet - No Size To Render The Transition At, Show The Control At Once
+            if (parentGrid.ActualWidth == 0 || parentGrid.ActualHeight == 0)
+            {
+                parentGrid.Children.Clear();
+                parentGrid.Children.Add(navigateToControl);
+                return;
+            }
+
             //Get Old Grid Content And Remove It - preparing for 3D Animation
             UserControl __transitionUC = InitControls(parentGrid, navigateToControl);
 
@@ -174,6 +182,8 @@ namespace ralbeVia.Utils.Transitions
             var __frontLayer = new RenderTargetBitmap((int) front.Width, (int) front.Height, 96, 96, PixelFormats.Pbgra32);
             __frontLayer.Render(front);
             var __frontBrush = new ImageBrush {ImageSource = __frontLayer};
+            back.Measure(new Size(back.Width, back.Height));
+            back.Arrange(new Rect(0, 0, back.Width, back.Height));
             var __backLayer = new RenderTargetBitmap((int) back.Width, (int) back.Height, 96, 96, PixelFormats.Pbgra32);
             __backLayer.Render(back);
             var __backBrush = new ImageBrush {ImageSource = __backLayer, RelativeTransform = new ScaleTransform{ScaleX = -1,CenterX =0.5} };

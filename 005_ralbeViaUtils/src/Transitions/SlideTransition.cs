@@ -108,8 +108,8 @@ namespace ralbeVia.Utils.Transitions
 
             // create the animations
             TransitionCommons.CreateScaleDownAnimation(pageFrom, scaleTo, opacityTo, durationPop, translateToX, translateToY, initialScalePopDowm);
-            CreateSlideOutAnimation(pageFrom, durationSlide, translateToX, startXPage2, slide, direction);
-            CreateSlideInAnimation(pageTo, durationSlide, translateToX, startXPage2, slide, direction);
+            CreateSlideOutAnimation(pageFrom, durationSlide, translateToX, translateToY, startXPage2, slide, direction);
+            CreateSlideInAnimation(pageTo, durationSlide, translateToX, translateToY, startXPage2, slide, direction);
             TransitionCommons.CreateScaleUpAnimation(pageTo, scaleTo, opacityTo, durationPop, translateToX, translateToY, finalScalePopUp);
 
             initialScalePopDowm.Completed += (sender, ev) =>
@@ -132,7 +132,7 @@ namespace ralbeVia.Utils.Transitions
         }
 
         private static void CreateSlideInAnimation(UIElement pageTo,
-            Duration durationSlide, double translateToX, double startXPage2, Storyboard sb2, SlideToDirection direction)
+            Duration durationSlide, double translateToX, double translateToY, double startXPage2, Storyboard sb2, SlideToDirection direction)
         {
             // slide page TO back to final position in the center
             if (pageTo == null) return;
@@ -140,7 +140,7 @@ namespace ralbeVia.Utils.Transitions
             // pull slide the new page on
             DoubleAnimation da2 = new DoubleAnimation();
             da2.From = startXPage2;
-            da2.To = translateToX;
+            da2.To = direction == SlideToDirection.Left || direction == SlideToDirection.Right ? translateToX : translateToY;
             da2.Duration = durationSlide;
             sb2.Children.Add(da2);
             Storyboard.SetTarget(da2, pageTo);
@@ -178,12 +178,12 @@ namespace ralbeVia.Utils.Transitions
         }
 
         private static void CreateSlideOutAnimation(UIElement pageFrom,
-            Duration durationSlide, double translateToX, double startXPage2, Storyboard sb2, SlideToDirection direction)
+            Duration durationSlide, double translateToX, double translateToY, double startXPage2, Storyboard sb2, SlideToDirection direction)
         {
             if (pageFrom == null) return;
 
             DoubleAnimation da3 = new DoubleAnimation();
-            da3.From = translateToX;
+            da3.From = direction == SlideToDirection.Left || direction == SlideToDirection.Right ? translateToX : translateToY;
             da3.To = -startXPage2;
             da3.Duration = durationSlide;
             sb2.Children.Add(da3);

@@ -73,6 +73,7 @@ namespace ralbeVia.Utils.Updater
 
         public UpdateInfo GetUpdateInfo(bool searchForLastFreeVersion)
         {
+            UpdateServiceSoapClient client = null;
             try
             {
                 // get license activation uid
@@ -87,7 +88,7 @@ namespace ralbeVia.Utils.Updater
                     _activationUid = license.ActivationUid;
                 }                
 
-                UpdateServiceSoapClient client = new UpdateServiceSoapClient();
+                client = new UpdateServiceSoapClient();
                 client.Endpoint.Address = new System.ServiceModel.EndpointAddress("http://shop.vendor.example/Services/UpdateService.asmx");
                 client.Open();
                 UpdateInfo updateInfo;
@@ -105,6 +106,10 @@ namespace ralbeVia.Utils.Updater
             }
             catch (Exception ex)
             {
+                if (client != null)
+                {
+                    client.Abort();
+                }
                 string msg = ex.Message;
                 // silent error handling
             }
@@ -250,8 +255,8 @@ namespace ralbeVia.Utils.Updater
 					progress.ProgressMaximum = Convert.ToInt32(response.ContentLength / (1024 * 1024));
 
 					using (Stream responseStream = response.GetResponseStream())
+					using (FileStream outputStream = new FileStream(dataPath, FileMode.Create))
 					{
-						FileStream outputStream = new FileStream(dataPath, FileMode.Create);
 						int bufferSize = 1024;
 						byte[] buffer = new byte[bufferSize];
 						int total = 0;
@@ -289,7 +294,7 @@ namespace ralbeVia.Utils.Updater
 						progress.ReportStatus(TranslationHelper.TranslateText("UpdateManager.0004", "Download completed. Decompressing the Files... please wait a moment..."));
 
 						// Entpacken
-						string tempSetupDir = Path.Combine(Path.GetDirectoryName(dataPath), "Setup");
+						string tempSetupDir = Path.Combine(Path.GetTempPath(), "draraRia", "Setup");
 
 						// Delete Directory if exist
 						if (Directory.Exists(tempSetupDir))

@@ -417,7 +417,7 @@ namespace ralbeVia.Utils.Updater
                     return;
                 }
 
-                String resultStr = e.Result.ToString();
+                String resultStr = e.Error == null ? Convert.ToString(e.Result) : null;
                 if (!String.IsNullOrEmpty(resultStr) && File.Exists(resultStr))
                 {
                     ReportStatus(TranslationHelper.TranslateText("UpdateViewModel.0009", "Das Herunterladen der Komponenten wurde beendet."));
@@ -440,8 +440,9 @@ namespace ralbeVia.Utils.Updater
                             Process.Start(startInfo);
                             ApplicationCloser.ShutDown();
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            ErrorHandler.Instance.HandleError(MethodBase.GetCurrentMethod(), ex);
                         }
                     }
                     else
@@ -544,6 +545,9 @@ namespace ralbeVia.Utils.Updater
             set
             {
                 _updateInfo = value;
+                InvokePropertyChanged("VersionOfUpdate");
+                InvokePropertyChanged("VersionInfoText");
+                InvokePropertyChanged("UpdateInfoUrl");
                 
                 this.SetMainStatus();
             }
