@@ -40,7 +40,7 @@ namespace ralbeVia.Utils.Common
                 return 0;
             if (!IsNumeric(value))
                 return 0;
-            return Convert.ToInt32(Convert.ToDouble(value, NumberFormatInfo.InvariantInfo));
+            return Convert.ToInt32(value);
         }
 
         /// <summary>

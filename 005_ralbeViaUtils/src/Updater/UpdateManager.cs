@@ -294,7 +294,7 @@ namespace ralbeVia.Utils.Updater
 						progress.ReportStatus(TranslationHelper.TranslateText("UpdateManager.0004", "Download completed. Decompressing the Files... please wait a moment..."));
 
 						// Entpacken
-						string tempSetupDir = Path.Combine(Path.GetTempPath(), "draraRia", "Setup");
+						string tempSetupDir = Path.Combine(Path.GetTempPath(), Path.GetFileNameWithoutExtension(dataPath));
 
 						// Delete Directory if exist
 						if (Directory.Exists(tempSetupDir))
