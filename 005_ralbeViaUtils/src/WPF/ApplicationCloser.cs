@@ -22,6 +22,7 @@ namespace ralbeVia.Utils.WPF
                 {
                     System.Windows.Forms.Application.Exit();
                 }
+                return true;
             }
             return false;
         }

@@ -77,10 +77,13 @@ namespace ralbeVia.Utils.WPF
 
         public void RegisterWorker(System.ComponentModel.BackgroundWorker worker)
         {
-            if (!_runningWorkers.Contains(worker))
+            lock (_runningWorkers)
             {
-                worker.RunWorkerCompleted += WorkerRunWorkerCompleted;
-                worker.DoWork += WorkerDoWork;
+                if (!_runningWorkers.Contains(worker))
+                {
+                    worker.RunWorkerCompleted += WorkerRunWorkerCompleted;
+                    worker.DoWork += WorkerDoWork;
+                }
             }
         }
 
@@ -91,7 +94,11 @@ namespace ralbeVia.Utils.WPF
             {
                 return;
             }
-            _runningWorkers.Add(backgroundWorker);
+            // DoWork runs on a pool thread, the other methods on the UI thread
+            lock (_runningWorkers)
+            {
+                _runningWorkers.Add(backgroundWorker);
+            }
         }
 
         
@@ -103,9 +110,13 @@ namespace ralbeVia.Utils.WPF
                 return;
             }
             backgroundWorker.RunWorkerCompleted -= WorkerRunWorkerCompleted;
-            if (_runningWorkers.Contains(backgroundWorker))
+            backgroundWorker.DoWork -= WorkerDoWork;
+            lock (_runningWorkers)
             {
-                _runningWorkers.Remove(backgroundWorker);
+                if (_runningWorkers.Contains(backgroundWorker))
+                {
+                    _runningWorkers.Remove(backgroundWorker);
+                }
             }
         }
 

@@ -82,6 +82,7 @@ namespace ralbeVia.Utils.Zip
                 //catch Wrong-Password Exception!
                 if (ex.Message.ToLower().Contains("password") | ex.Message.ToLower().Contains("wrong local header signature"))
                     throw new Exception("No password or wrong password given for unzipping!");
+                throw;
             }
             return null;
         }
@@ -102,11 +103,12 @@ namespace ralbeVia.Utils.Zip
                     }
                     string fileName = convertBackFromCP437ToDefault(entry.Name);
                     // pay Attention to files in Archive that don't apply to Windows Standards (i.e. Filenames with " in it)
-                    if (!fileName.EndsWith("/") && (fileName.ToLower().Contains(fileToUnzip.ToLower())))
+                    if (!fileName.EndsWith("/") && (fileName.ToLower().Contains(fileToUnzip.Replace("\\", "/").ToLower())))
                     {
                         //we have the right file - extract this one only!
                         int dataVolume;
-                        long anzahl = entry.Size;
+                        // the size is unknown (-1) when it follows the data (data descriptor): read in blocks then
+                        long anzahl = entry.Size != -1 ? entry.Size : 1024;
                         if (anzahl != -1)
                         {
                             byte[] buffer = new byte[anzahl];
@@ -132,6 +134,7 @@ namespace ralbeVia.Utils.Zip
                 //catch Wrong-Password Exception!
                 if (ex.Message.Contains("No password set") | ex.Message.Contains("Invalid password"))
                     throw new Exception("No password or wrong password given for unzipping!");
+                throw;
             }
             catch (Exception ex)
             {
@@ -179,6 +182,7 @@ namespace ralbeVia.Utils.Zip
                     //catch Wrong-Password Exception!
                     if (ex.Message.ToLower().Contains("password") | ex.Message.ToLower().Contains("wrong local header signature"))
                         throw new Exception("No password or wrong password given for unzipping!");
+                    throw;
                 }
             }
         }
@@ -227,7 +231,8 @@ namespace ralbeVia.Utils.Zip
                                 using (FileStream streamWriter = File.Create(usedFileName))
                                 {
                                     int dataVolume;
-                                    long anzahl = entry.Size;
+                                    // the size is unknown (-1) when it follows the data (data descriptor): read in blocks then
+                                    long anzahl = entry.Size != -1 ? entry.Size : 1024;
                                     if (anzahl != -1)
                                     {
                                         byte[] buffer = new byte[anzahl];
@@ -252,6 +257,7 @@ namespace ralbeVia.Utils.Zip
                 //catch Wrong-Password Exception!
                 if (ex.Message.Contains("No password set") | ex.Message.Contains("Invalid password"))
                     throw new Exception("No password or wrong password given for unzipping!");
+                throw;
             }
             catch (Exception ex)
             {
@@ -295,6 +301,7 @@ namespace ralbeVia.Utils.Zip
                     //catch Wrong-Password Exception!
                     if (ex.Message.ToLower().Contains("password") | ex.Message.ToLower().Contains("wrong local header signature"))
                         throw new Exception("No password or wrong password given for unzipping!");
+                    throw;
                 }
             }
         }
@@ -346,7 +353,8 @@ namespace ralbeVia.Utils.Zip
                             using (FileStream streamWriter = File.Create(usedFileName))
                             {
                                 int dataVolume;
-                                long anzahl = entry.Size;
+                                // the size is unknown (-1) when it follows the data (data descriptor): read in blocks then
+                                long anzahl = entry.Size != -1 ? entry.Size : 1024;
                                 if (anzahl != -1)
                                 {
                                     byte[] buffer = new byte[anzahl];
@@ -370,6 +378,7 @@ namespace ralbeVia.Utils.Zip
                 //catch Wrong-Password Exception!
                 if (ex.Message.Contains("No password set") | ex.Message.Contains("Invalid password"))
                     throw new Exception("No password or wrong password given for unzipping!");
+                throw;
             }
             catch (Exception ex)
             {
@@ -419,8 +428,8 @@ namespace ralbeVia.Utils.Zip
                             string entryFilePath = pair.Key;
                             DirectoryInfo singleSubDirectory = new FileInfo(entryFilePath).Directory;
 
-                            //build all directories above
-                            if (basePath.ToLower() != singleSubDirectory.FullName.ToLower())
+                            //build all directories above, up to the base path (a file outside it gets none)
+                            if (IsInsideDirectory(basePath, singleSubDirectory.FullName))
                             {
                                 IList<string> directories = BuildDirectoryList(basePath, singleSubDirectory);
                                 for (int i = directories.Count; i > 0; i--)
@@ -456,7 +465,7 @@ namespace ralbeVia.Utils.Zip
                 }
                 catch (Exception ex)
                 {
-                    string message = ex.Message;
+                    throw new Exception(ex.Message);
                 }
                 finally
                 {
@@ -478,7 +487,7 @@ namespace ralbeVia.Utils.Zip
                 if (inputStream.Position != 0)
                     inputStream.Seek(0, SeekOrigin.Begin);
 
-                byte[] buffer = inputStream.GetBuffer();
+                byte[] buffer = new byte[1024];
 
                 int anzahl = 0;
                 if (inputStream.Length == 0)
@@ -575,8 +584,8 @@ namespace ralbeVia.Utils.Zip
                             //get directory from actual file:
                             DirectoryInfo singleSubDirectory = new FileInfo(singleFile).Directory;
 
-                            //build all directories above
-                            if (basePath.ToLower() != singleSubDirectory.FullName.ToLower())
+                            //build all directories above, up to the base path (a file outside it gets none)
+                            if (preservePath && IsInsideDirectory(basePath, singleSubDirectory.FullName))
                             {
                                 IList<string> directories = BuildDirectoryList(basePath, singleSubDirectory);
                                 for (int i = directories.Count; i > 0; i--)
@@ -594,7 +603,7 @@ namespace ralbeVia.Utils.Zip
                             }
 
                             // read complete file into stream and add it to zip:
-                            string singleFileBasePath = singleFile.Replace(basePath + "\\", "");
+                            string singleFileBasePath = preservePath ? singleFile.Replace(basePath + "\\", "") : new FileInfo(singleFile).Name;
                             string singleFileBasePathUsed = singleFileBasePath.Replace("\\", "/");
                             ZipEntry zipEntry = new ZipEntry(convertFromDefaultToCP437(singleFileBasePathUsed));
                             zipOutputStream.PutNextEntry(zipEntry);
@@ -842,6 +851,7 @@ namespace ralbeVia.Utils.Zip
                     //catch Wrong-Password Exception!
                     if (ex.Message.ToLower().Contains("password") | ex.Message.ToLower().Contains("wrong local header signature"))
                         throw new Exception("No password or wrong password given for unzipping!");
+                    throw;
                 }
                 return fileList;
             }
@@ -871,6 +881,7 @@ namespace ralbeVia.Utils.Zip
                 //catch Wrong-Password Exception!
                 if (ex.Message.Contains("No password set") | ex.Message.Contains("Invalid password"))
                     throw new Exception("No password or wrong password given for unzipping!");
+                throw;
             }
             catch (Exception ex)
             {
