@@ -109,21 +109,18 @@ namespace ralbeVia.Utils.Zip
                         int dataVolume;
                         // the size is unknown (-1) when it follows the data (data descriptor): read in blocks then
                         long anzahl = entry.Size != -1 ? entry.Size : 1024;
-                        if (anzahl != -1)
+                        byte[] buffer = new byte[anzahl];
+                        MemoryStream streamWriter = new MemoryStream(buffer.Length);
+                        do
                         {
-                            byte[] buffer = new byte[anzahl];
-                            MemoryStream streamWriter = new MemoryStream(buffer.Length);
-                            do
+                            dataVolume = zipIn.Read(buffer, 0, buffer.Length);
+                            if (dataVolume > 0)
                             {
-                                dataVolume = zipIn.Read(buffer, 0, buffer.Length);
-                                if (dataVolume > 0)
-                                {
-                                    streamWriter.Write(buffer, 0, dataVolume);
-                                }
-                            } while (dataVolume > 0);
-                            streamWriter.Seek(0, SeekOrigin.Begin);
-                            return streamWriter;
-                        }
+                                streamWriter.Write(buffer, 0, dataVolume);
+                            }
+                        } while (dataVolume > 0);
+                        streamWriter.Seek(0, SeekOrigin.Begin);
+                        return streamWriter;
                     }
                 }
                 //no file with this pattern located!!!
@@ -233,18 +230,15 @@ namespace ralbeVia.Utils.Zip
                                     int dataVolume;
                                     // the size is unknown (-1) when it follows the data (data descriptor): read in blocks then
                                     long anzahl = entry.Size != -1 ? entry.Size : 1024;
-                                    if (anzahl != -1)
+                                    byte[] buffer = new byte[anzahl];
+                                    do
                                     {
-                                        byte[] buffer = new byte[anzahl];
-                                        do
+                                        dataVolume = zipIn.Read(buffer, 0, buffer.Length);
+                                        if (dataVolume > 0)
                                         {
-                                            dataVolume = zipIn.Read(buffer, 0, buffer.Length);
-                                            if (dataVolume > 0)
-                                            {
-                                                streamWriter.Write(buffer, 0, dataVolume);
-                                            }
-                                        } while (dataVolume > 0);
-                                    }
+                                            streamWriter.Write(buffer, 0, dataVolume);
+                                        }
+                                    } while (dataVolume > 0);
                                     streamWriter.Close();
                                 }
                             }
@@ -355,18 +349,15 @@ namespace ralbeVia.Utils.Zip
                                 int dataVolume;
                                 // the size is unknown (-1) when it follows the data (data descriptor): read in blocks then
                                 long anzahl = entry.Size != -1 ? entry.Size : 1024;
-                                if (anzahl != -1)
+                                byte[] buffer = new byte[anzahl];
+                                do
                                 {
-                                    byte[] buffer = new byte[anzahl];
-                                    do
+                                    dataVolume = zipIn.Read(buffer, 0, buffer.Length);
+                                    if (dataVolume > 0)
                                     {
-                                        dataVolume = zipIn.Read(buffer, 0, buffer.Length);
-                                        if (dataVolume > 0)
-                                        {
-                                            streamWriter.Write(buffer, 0, dataVolume);
-                                        }
-                                    } while (dataVolume > 0);
-                                }
+                                        streamWriter.Write(buffer, 0, dataVolume);
+                                    }
+                                } while (dataVolume > 0);
                                 streamWriter.Close();
                             }
                         }

@@ -120,7 +120,7 @@ namespace draraRia.DBLayer.BOL
         }
 
         // the builder quotes a name or password that holds ';', '=' or quotes; a null password is left out
-        private static string BuildProviderConnectionString(string fileName, string password)
+        public static string BuildProviderConnectionString(string fileName, string password)
         {
             var builder = new DbConnectionStringBuilder();
             builder["Data Source"] = fileName;

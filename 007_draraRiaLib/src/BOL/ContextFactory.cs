@@ -56,11 +56,7 @@ namespace draraRia.Lib.BOL
             System.Data.EntityClient.EntityConnectionStringBuilder ecb
                 = new System.Data.EntityClient.EntityConnectionStringBuilder();
             ecb.Provider = "System.Data.SqlServerCe.3.5";
-            System.Data.Common.DbConnectionStringBuilder pcb
-                = new System.Data.Common.DbConnectionStringBuilder();
-            pcb["Data Source"] = CurrentDBFileName;
-            pcb["Password"] = CurrentDBPassword;
-            ecb.ProviderConnectionString = pcb.ConnectionString;
+            ecb.ProviderConnectionString = DbManager.BuildProviderConnectionString(CurrentDBFileName, CurrentDBPassword);
             ecb.Metadata = "res://*/draraRiaDataModel.csdl|res://*/draraRiaDataModel.ssdl|res://*/draraRiaDataModel.msl";
 
             return ecb.ConnectionString;
