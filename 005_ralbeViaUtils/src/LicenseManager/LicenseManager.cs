@@ -13,7 +13,6 @@ using ralbeVia.Utils.Common;
 using Microsoft.Win32;
 using ralbeVia.Translation;
 using ralbeVia.Utils.WPF;
-using ralbeVia.ILicenseManaging;
 
 namespace ralbeVia.Utils.LicenseManager
 {
