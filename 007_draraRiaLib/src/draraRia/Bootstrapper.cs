@@ -99,7 +99,7 @@ namespace draraRia
             }
         }
 
-        public static ShellViewModel ShellView
+        public static ShellViewModel ShellViewModel
         {
             get { return _shellViewModel; }
             set { _shellViewModel = value; }
