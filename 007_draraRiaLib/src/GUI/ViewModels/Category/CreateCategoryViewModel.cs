@@ -235,7 +235,7 @@ namespace draraRia.Lib.GUI.ViewModels.Category
             try
             {
                 draraRiaEntities context = _parent.Context;
-                var category = new global::draraRia.DBLayer.Categories
+                var category = new Categories
                                    {
                                        UID = Guid.NewGuid(),
                                        Name = _name
