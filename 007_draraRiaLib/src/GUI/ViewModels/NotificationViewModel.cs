@@ -512,7 +512,7 @@ namespace draraRia.Lib.GUI.ViewModels
                 updateVM.OkText = TranslationHelper.TranslateText("NotificationViewModel.0016", "Close");
                 updateVM.CancelVisibility = Visibility.Collapsed;
                 var popUp = new PopUpDialogShellView(updateVM, updateView);
-                popUp.Closed += editWindow_Closed;
+                popUp.Closed += updateWindow_Closed;
                 popUp.ShowDialog();
             }
             catch (Exception ex)
@@ -564,7 +564,7 @@ namespace draraRia.Lib.GUI.ViewModels
             }
         }
 
-        private void editWindow_Closed(object sender, EventArgs e)
+        private void updateWindow_Closed(object sender, EventArgs e)
         {
             CloseAllNotifications();
         }
