@@ -4,15 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 
-namespace Fenestra
-{
-    public enum BizzySpinnerDirection
-    {
-        Clockwise = 0,
-        CounterClockwise = 1
-    }
-}
-
 namespace ralbeVia.Utils.WPF.Controls.BusySpinner
 {
     /// <summary>

@@ -1,0 +1,8 @@
+namespace Fenestra
+{
+    public enum BizzySpinnerDirection
+    {
+        Clockwise = 0,
+        CounterClockwise = 1
+    }
+}
