@@ -8,7 +8,7 @@ namespace ralbeVia.Utils.FileHelpers
 {
     public class Shell32
     {
-        public const int MAX_PATH = 256;
+        public const int MAX_PATH = 260;
 
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
         public struct Shfileinfo
