@@ -110,7 +110,7 @@ namespace draraRia.DBLayer.BOL
         #endregion Public
 
         #region Database Functions
-        private static string BuildConnectionString(string fileName, string password)
+        public static string BuildConnectionString(string fileName, string password)
         {
             var connectionString = new EntityConnectionStringBuilder();
             connectionString.Provider = "System.Data.SqlServerCe.3.5";
@@ -120,7 +120,7 @@ namespace draraRia.DBLayer.BOL
         }
 
         // the builder quotes a name or password that holds ';', '=' or quotes; a null password is left out
-        public static string BuildProviderConnectionString(string fileName, string password)
+        private static string BuildProviderConnectionString(string fileName, string password)
         {
             var builder = new DbConnectionStringBuilder();
             builder["Data Source"] = fileName;

@@ -53,13 +53,7 @@ namespace draraRia.Lib.BOL
             if (string.IsNullOrWhiteSpace(CurrentDBFileName))
                 throw new Exception("DEBUG: ERROR: There is no Open Database right now. Please call OpenDB() first.");
 
-            System.Data.EntityClient.EntityConnectionStringBuilder ecb
-                = new System.Data.EntityClient.EntityConnectionStringBuilder();
-            ecb.Provider = "System.Data.SqlServerCe.3.5";
-            ecb.ProviderConnectionString = DbManager.BuildProviderConnectionString(CurrentDBFileName, CurrentDBPassword);
-            ecb.Metadata = "res://*/draraRiaDataModel.csdl|res://*/draraRiaDataModel.ssdl|res://*/draraRiaDataModel.msl";
-
-            return ecb.ConnectionString;
+            return DbManager.BuildConnectionString(CurrentDBFileName, CurrentDBPassword);
         }
 
     }
